@@ -10,7 +10,6 @@ namespace PmRemote.Tests
 		public void EthernetWithNothingListeningSaysItCannotConnect()
 		{
 			MainForm main = Ui.MainWindow(MainForm.EthernetMode, Ui.FreePort());
-			Ui.Messages.Clear();
 			LiveForm live = Ui.OpenLive(main);
 			Assert.True(Ui.Pump(() => Ui.Messages.Count > 0));
 			Assert.Equal("Can not connect to device 127.0.0.1", Ui.Messages[0]);
@@ -18,26 +17,21 @@ namespace PmRemote.Tests
 			Assert.Null(MainForm.pmLf[0]);
 		}
 
-		[Fact]
-		public void EthernetLiveShowsTheSerialNumberAndAChangingReading()
+		/// <summary>Each connection mode: the Live window connects, takes the serial number as its
+		/// title and shows a reading that changes.</summary>
+		[Theory]
+		[InlineData(MainForm.USBExpressMode)]
+		[InlineData(MainForm.NormalSerialMode)]
+		[InlineData(MainForm.EthernetMode)]
+		public void LiveConnectsAndShowsAChangingReading(int connection)
 		{
-			int port = Ui.FreePort();
-			Instrument.Instrument instrument = new Instrument.Instrument(port, "ACT1", "E1001");
-			instrument.Start();
-			try
+			using (Bench bench = new Bench(connection, "ACT1", "E1001"))
 			{
-				MainForm main = Ui.MainWindow(MainForm.EthernetMode, port);
-				LiveForm live = Ui.OpenLive(main);
-				Label value = Ui.Find<Label>(live, "ValueLabel");
+				LiveForm live = bench.Live();
 				Assert.Equal("E1001", live.Text);
-				Assert.True(Ui.Pump(() => value.Text != "" && value.Text != "....."));
-				string first = value.Text;
-				Assert.True(Ui.Pump(() => value.Text != first && value.Text != ""));
-				Ui.Close(live, main);
-			}
-			finally
-			{
-				instrument.Stop();
+				string first = Ui.Reading(live);
+				Label value = Ui.Find<Label>(live, "ValueLabel");
+				Assert.True(Ui.Pump(() => value.Text != first && value.Text != ""), "the reading stays " + first);
 			}
 		}
 	}

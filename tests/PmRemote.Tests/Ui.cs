@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using PmRemote;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -20,6 +21,8 @@ namespace PmRemote.Tests
 	static class Ui
 	{
 		public static readonly List<string> Messages = new List<string>();
+		/// <summary>Runs once on the next modal dialog that opens, then clears itself.</summary>
+		public static Action<Form> Dialog;
 		private static System.Windows.Forms.Timer boxCloser;
 
 		public static bool Pump(Func<bool> until, int timeoutMs = 8000)
@@ -52,7 +55,15 @@ namespace PmRemote.Tests
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 				{
 					if (f.GetType().Name != "MessageBoxForm")
+					{
+						Action<Form> dialog = Dialog;
+						if (f.Modal && f.Visible && dialog != null)
+						{
+							Dialog = null;
+							dialog(f);
+						}
 						continue;
+					}
 					FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 					Messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
 					f.Close();
@@ -101,8 +112,36 @@ namespace PmRemote.Tests
 		public static LiveForm OpenLive(MainForm main, int index = 0)
 		{
 			Find<ListBox>(main, "deviceListBox").SelectedIndex = index;
+			Messages.Clear();
 			Click(main, "liveButton");
+			Assert.True(MainForm.pmLf[index] != null, "no Live window: " + string.Join(" | ", Messages) + string.Join(" | ", Find<ListBox>(main, "deviceListBox").Items.Cast<object>()));
 			return MainForm.pmLf[index];
+		}
+
+		/// <summary>The open Live window's reading, once it shows one that is not blank.</summary>
+		public static string Reading(LiveForm live, string label = "ValueLabel")
+		{
+			Label value = Find<Label>(live, label);
+			Assert.True(Pump(() => value.Text != "" && value.Text != "....."), "no reading in " + label);
+			return value.Text;
+		}
+
+		/// <summary>Runs the Record window's Setup and OKs it with the given file and format.</summary>
+		public static RecordSetupForm SetupRecord(RecordForm record, string file, bool trackIt = false, Action<RecordSetupForm> more = null)
+		{
+			RecordSetupForm setup = null;
+			Dialog = f =>
+			{
+				setup = (RecordSetupForm)f;
+				(trackIt ? setup.trackitFormatbtn : setup.cvsformatbtn).Checked = true;
+				setup.recordfiletextBox.Text = file;
+				if (more != null)
+					more(setup);
+				Click(setup, "okbtn");
+			};
+			Click(record, "recordsetupbtn");
+			Assert.NotNull(setup);
+			return setup;
 		}
 
 		public static void Close(params Form[] forms)
@@ -113,6 +152,64 @@ namespace PmRemote.Tests
 					f.Close();
 			}
 			Wait(100);
+		}
+	}
+}
+
+namespace PmRemote.Tests
+{
+	/// <summary>
+	/// An instrument stand-in on a free port and the main window joined to it in one connection
+	/// mode: USB through libSiUSBXp.so, serial through a socat pty, or Ethernet. Dispose closes
+	/// every window and stops them.
+	/// </summary>
+	sealed class Bench : IDisposable
+	{
+		public readonly Instrument.Instrument Device;
+		public readonly MainForm Main;
+		private readonly Process socat;
+
+		public Bench(int connection, string model, string serial = "SN1001", double? center = null)
+		{
+			int port = Ui.FreePort();
+			Device = new Instrument.Instrument(port, model, serial, center);
+			Device.Start();
+			string pty = null;
+			if (connection == MainForm.USBExpressMode)
+				Environment.SetEnvironmentVariable("SIUSBXP_DEVICES", "127.0.0.1:" + port);
+			if (connection == MainForm.NormalSerialMode)
+			{
+				pty = "/tmp/pm-test-" + port;
+				socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + pty + " tcp:127.0.0.1:" + port) { UseShellExecute = false });
+				Assert.True(Ui.Pump(() => System.IO.File.Exists(pty)), "socat made no pty");
+			}
+			Main = Ui.MainWindow(connection, port, pty);
+		}
+
+		public LiveForm Live()
+		{
+			return Ui.OpenLive(Main);
+		}
+
+		public RecordForm Record()
+		{
+			Ui.Find<ListBox>(Main, "deviceListBox").SelectedIndex = 0;
+			Ui.Click(Main, "recordButton");
+			return MainForm.pmRecordF[0];
+		}
+
+		public void Dispose()
+		{
+			Ui.Close(MainForm.pmLf[0], MainForm.pmRecordF[0], MainForm.pmCf[0], Main);
+			Ui.Pump(() => MainForm.m_TCPClient == null, 2000);
+			if (MainForm.SSport.IsOpen)
+				MainForm.SSport.Close();
+			Device.Stop();
+			if (socat != null)
+			{
+				socat.Kill();
+				socat.WaitForExit();
+			}
 		}
 	}
 }
