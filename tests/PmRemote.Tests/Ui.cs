@@ -60,7 +60,8 @@ namespace PmRemote.Tests
 						if (f.Modal && f.Visible && dialog != null)
 						{
 							Dialog = null;
-							dialog(f);
+							// Run after this tick, so that a message box the dialog opens is answered too.
+							f.BeginInvoke(dialog, f);
 						}
 						continue;
 					}
