@@ -26,6 +26,8 @@ namespace MicroLibrary
 
 		private Thread threadTimer;
 		private volatile bool stopTimer = true;
+		private bool running;
+		private readonly object sync = new object();
 
 		/// <summary>Microseconds between events.</summary>
 		public long Interval { get; set; }
@@ -37,11 +39,16 @@ namespace MicroLibrary
 			Interval = 1000;
 		}
 
+		/// <summary>Starts the timer; a Start soon after Stop keeps the thread that has not yet ended.</summary>
 		public void Start()
 		{
-			if (threadTimer != null && threadTimer.IsAlive)
-				return;
-			stopTimer = false;
+			lock (sync)
+			{
+				stopTimer = false;
+				if (running)
+					return;
+				running = true;
+			}
 			threadTimer = new Thread(NotificationTimer);
 			threadTimer.IsBackground = true;
 			threadTimer.Priority = ThreadPriority.Highest;
@@ -67,6 +74,8 @@ namespace MicroLibrary
 			stopTimer = true;
 			if (threadTimer != null && threadTimer.IsAlive)
 				threadTimer.Abort();
+			lock (sync)
+				running = false;
 		}
 
 		private void NotificationTimer()
@@ -74,8 +83,16 @@ namespace MicroLibrary
 			int timerCount = 0;
 			long nextNotification = 0;
 			Stopwatch watch = Stopwatch.StartNew();
-			while (!stopTimer)
+			while (true)
 			{
+				lock (sync)
+				{
+					if (stopTimer)
+					{
+						running = false;
+						return;
+					}
+				}
 				nextNotification += Interval;
 				timerCount++;
 				long elapsed;
@@ -87,7 +104,7 @@ namespace MicroLibrary
 						Thread.SpinWait(10);
 				}
 				if (stopTimer)
-					break;
+					continue;
 				long late = elapsed - nextNotification;
 				if (IgnoreEventIfLateBy > 0 && late > IgnoreEventIfLateBy)
 					continue;

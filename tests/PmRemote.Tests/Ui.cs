@@ -21,6 +21,8 @@ namespace PmRemote.Tests
 	static class Ui
 	{
 		public static readonly List<string> Messages = new List<string>();
+		/// <summary>What went wrong inside a Dialog action.</summary>
+		public static readonly List<string> Failures = new List<string>();
 		/// <summary>Runs once on the next modal dialog that opens, then clears itself.</summary>
 		public static Action<Form> Dialog;
 		private static System.Windows.Forms.Timer boxCloser;
@@ -52,23 +54,32 @@ namespace PmRemote.Tests
 			boxCloser = new System.Windows.Forms.Timer { Interval = 50 };
 			boxCloser.Tick += delegate
 			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+				Form[] open = Application.OpenForms.Cast<Form>().ToArray();
+				foreach (Form box in open.Where(f => f.GetType().Name == "MessageBoxForm"))
 				{
-					if (f.GetType().Name != "MessageBoxForm")
-					{
-						Action<Form> dialog = Dialog;
-						if (f.Modal && f.Visible && dialog != null)
-						{
-							Dialog = null;
-							// Run after this tick, so that a message box the dialog opens is answered too.
-							f.BeginInvoke(dialog, f);
-						}
-						continue;
-					}
-					FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-					Messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
-					f.Close();
+					FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+					Messages.Add(text != null ? (string)text.GetValue(box) : box.Text);
+					box.Close();
 				}
+				Form top = open.LastOrDefault(f => f.Modal && f.Visible && f.GetType().Name != "MessageBoxForm");
+				Action<Form> dialog = Dialog;
+				if (top == null || dialog == null)
+					return;
+				Dialog = null;
+				// Run after this tick, so that a message box the dialog opens is answered too.
+				top.BeginInvoke((Action)delegate
+				{
+					try
+					{
+						dialog(top);
+					}
+					catch (Exception e)
+					{
+						// A failed check must not leave the dialog waiting.
+						Failures.Add(e.Message);
+						top.Close();
+					}
+				});
 			};
 			boxCloser.Start();
 		}
