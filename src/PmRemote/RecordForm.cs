@@ -384,7 +384,7 @@ namespace PmRemote
                             // 26 pt is the size SetCustomFont applies, so a label at that size
                             // keeps it for short readings.
                             if (ValueLabel.Font.Size != 26.0f)
-                                ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 71.9999f, ValueLabel.Font.Style);
+                                ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 26.0f, ValueLabel.Font.Style);
                         }
 
                         MainForm.SetText(ValueLabel, DevString);
@@ -574,7 +574,7 @@ namespace PmRemote
                     else
                     {
                         if (ValueLabel.Font.Size != 26.0f)
-                            ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 71.9999f, ValueLabel.Font.Style);
+                            ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 26.0f, ValueLabel.Font.Style);
                     }
 
                     MainForm.SetText(ValueLabel, DevString);
@@ -742,7 +742,7 @@ namespace PmRemote
                                 else
                                 {
                                     if (ValueLabel.Font.Size != 26.0f)
-                                        ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 71.9999f, ValueLabel.Font.Style);
+                                        ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 26.0f, ValueLabel.Font.Style);
                                 }
 
                                 this.recordStrToSave.oneChannelDevice_Value = DevString;
@@ -1395,7 +1395,7 @@ namespace PmRemote
                     else
                     {
                         if (ValueLabel.Font.Size != 26.0f)
-                            ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 71.9999f, ValueLabel.Font.Style);
+                            ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 26.0f, ValueLabel.Font.Style);
                     }
 
                     this.ValueLabel.Text = s;

@@ -34,7 +34,13 @@ namespace PmRemote.Tests
 			{
 				RecordForm record = bench.Record();
 				Ui.SetupRecord(record, file);
-				RecordFor(record, 3600);
+				CheckBox toggle = Ui.Find<CheckBox>(record, "toggleRecordCheckbox");
+				toggle.Checked = true;
+				Ui.Wait(3600);
+				// The reading shows in the window, in a font that fits its label.
+				Assert.InRange(double.Parse(record.ValueLabel.Text), 30.0, 70.0);
+				Assert.True(record.ValueLabel.Font.Height <= record.ValueLabel.Height);
+				toggle.Checked = false;
 			}
 			string[] lines = File.ReadAllLines(file);
 			Assert.Equal("Date Time,Value,Serial no.", lines[0]);
