@@ -100,7 +100,6 @@ namespace PmRemote
 
 		// ======================================= USBXpress driver ==============================
 		public const int SI_SUCCESS = 0x00;
-		public const int SI_DEVICE_NOT_FOUND = 0xFF;
 		public const uint SI_RETURN_DESCRIPTION = 0x01;
 
 		[DllImport("SiUSBXp.dll")]
@@ -513,7 +512,7 @@ namespace PmRemote
 		/// <summary>
 		/// Reads what WriteSetups wrote; a missing file or line keeps the defaults.
 		/// </summary>
-		public static void ReadSetups()
+		private static void ReadSetups()
 		{
 			if(!File.Exists(SetupFileName))
 				return;

@@ -104,12 +104,12 @@ namespace PmRemote.Tests
 			{
 				RecordForm record = bench.Record();
 				Ui.SetupRecord(record, file);
-				RecordFor(record, 2600);
+				RecordFor(record, 2800);
 				int first = File.ReadAllLines(file).Length;
 				Assert.InRange(first, 3, 4);
 
 				Ui.SetupRecord(record, file, more: s => s.fileappendcheckBox.Checked = true);
-				RecordFor(record, 2600);
+				RecordFor(record, 2800);
 				string[] lines = File.ReadAllLines(file);
 				Assert.InRange(lines.Length, first + 2, first + 3);
 				Assert.Equal(1, lines.Count(l => l.StartsWith("Date Time")));
@@ -125,7 +125,7 @@ namespace PmRemote.Tests
 			{
 				RecordForm record = bench.Record();
 				Ui.SetupRecord(record, file, more: s => s.degFbtn.Checked = true);
-				RecordFor(record, 2600);
+				RecordFor(record, 2800);
 			}
 			string[] lines = File.ReadAllLines(file);
 			Assert.Equal("Date Time, Temperature, Humidity, Serial no.", lines[0]);

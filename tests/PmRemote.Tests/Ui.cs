@@ -103,7 +103,8 @@ namespace PmRemote.Tests
 			return port;
 		}
 
-		/// <summary>Opens the main window with Ethernet chosen, pointed at 127.0.0.1:port.</summary>
+		/// <summary>Opens the main window with the connection chosen: 127.0.0.1:port for Ethernet,
+		/// portName for the serial port.</summary>
 		public static MainForm MainWindow(int connection, int port = 0, string portName = null)
 		{
 			EnsureBoxCloser();
