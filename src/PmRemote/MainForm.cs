@@ -343,6 +343,16 @@ namespace PmRemote
 
 		private void MainForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
+			// The windows' own closing stops their receive threads, so the program can end.
+			for(int i = 0; i < MAXDEVICES; i++)
+			{
+				if(pmLf[i] != null)
+					pmLf[i].Close();
+				if(pmRecordF[i] != null)
+					pmRecordF[i].Close();
+				if(pmCf[i] != null)
+					pmCf[i].Close();
+			}
 			ApplyConnection();
 			WriteSetups();
 			try

@@ -41,6 +41,9 @@ namespace PmRemote.Tests
 				// A second click while the window is open opens no second one.
 				Ui.Click(bench.Main, "liveButton");
 				Assert.Same(live, MainForm.pmLf[0]);
+				// Closing the main window closes the Live window too, ending its receive thread.
+				Ui.Close(bench.Main);
+				Assert.Null(MainForm.pmLf[0]);
 			}
 		}
 
