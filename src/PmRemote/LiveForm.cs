@@ -483,7 +483,7 @@ namespace PmRemote
 				| System.Windows.Forms.AnchorStyles.Right)));
 			this.ch2valuelabel.BackColor = System.Drawing.Color.Black;
 			this.ch2valuelabel.ContextMenuStrip = this.LiveMenu;
-			this.ch2valuelabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 72F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.ch2valuelabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 50F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.ch2valuelabel.ForeColor = System.Drawing.Color.Red;
 			this.ch2valuelabel.Location = new System.Drawing.Point(217, 22);
 			this.ch2valuelabel.Name = "ch2valuelabel";
@@ -497,7 +497,7 @@ namespace PmRemote
 				| System.Windows.Forms.AnchorStyles.Right)));
 			this.ch1valuelabel.BackColor = System.Drawing.Color.Black;
 			this.ch1valuelabel.ContextMenuStrip = this.LiveMenu;
-			this.ch1valuelabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 72F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.ch1valuelabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 50F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.ch1valuelabel.ForeColor = System.Drawing.Color.Red;
 			this.ch1valuelabel.Location = new System.Drawing.Point(2, 22);
 			this.ch1valuelabel.Name = "ch1valuelabel";

@@ -121,6 +121,8 @@ namespace PmRemote.Tests
 				Ui.Click(live, "resetbtn");
 				Assert.False(bench.Device.Alarm1);
 				Assert.True(Ui.Pump(() => bench.Device.Total > 0));
+				Button totalReset = Ui.Find<Button>(live, "totalizeResetBtn");
+				Assert.True(live.ClientRectangle.Contains(live.RectangleToClient(totalReset.RectangleToScreen(totalReset.ClientRectangle))), "Total Reset lies outside the window");
 				Ui.Click(live, "totalizeResetBtn");
 				Assert.True(bench.Device.Total < 1.0);
 				string[] resets = bench.Device.Received.Where(c => c.StartsWith("@RE")).ToArray();
@@ -140,6 +142,8 @@ namespace PmRemote.Tests
 				Assert.True(live.twochandisplaypanel.Visible);
 				Assert.InRange(double.Parse(Ui.Reading(live, "ch1valuelabel")), 18.0, 26.0);
 				Assert.InRange(double.Parse(Ui.Reading(live, "ch2valuelabel")), 30.0, 60.0);
+				// Mono draws no line taller than its label: the readings' font must fit.
+				Assert.InRange(live.ch1valuelabel.Font.Height, 1, live.ch1valuelabel.Height);
 				Assert.Equal(Color.Green, live.chan1Almpanel.BackColor);
 
 				ChannelDisplaySetupForm setup = null;
