@@ -36,6 +36,7 @@ namespace PmRemote
 			pe.Graphics.DrawLine(whitePen,new Point(Width-1,1),new Point(Width-1,Height-1));
 			pe.Graphics.DrawLine(whitePen,new Point(Width-1,Height-1),new Point(1,Height-1));
 			pe.Graphics.DrawLine(whitePen,new Point(1,Height-1),new Point(1,1));
+			whitePen.Dispose();
 		}
 
 		protected override void OnResize(EventArgs e)

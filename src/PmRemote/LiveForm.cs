@@ -25,6 +25,10 @@ namespace PmRemote
 
 		private uint m_USBHandle;
 		public System.Drawing.Text.PrivateFontCollection m_pfc;
+		/// <summary>
+		/// The unmanaged copy of the embedded font, which m_pfc uses until it is disposed.
+		/// </summary>
+		private IntPtr m_pFontMemory = IntPtr.Zero;
 		private bool ST1Active;
 		private bool ST2Active;
 		/// <summary>
@@ -117,6 +121,13 @@ namespace PmRemote
 				components.Dispose();
 			}
 			base.Dispose( disposing );
+			if( disposing )
+			{
+				// The font collection is done with the font's memory only once it is disposed.
+				m_pfc.Dispose();
+				System.Runtime.InteropServices.Marshal.FreeCoTaskMem(m_pFontMemory);
+				m_pFontMemory = IntPtr.Zero;
+			}
 		}
 
 		#region Windows Form Designer generated code
@@ -597,7 +608,7 @@ namespace PmRemote
 						
 						// Shrinks 0.5 pt at a time until the value fits the label width; each step
 						// creates a new Font.
-						while (ValueLabel.Width < TextRenderer.MeasureText(DisplayValue, new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width)
+						while (ValueLabel.Width < TextRenderer.MeasureText(DisplayValue, ValueLabel.Font).Width)
 						{
 							ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, (ValueLabel.Font.Size - 0.5f), ValueLabel.Font.Style);
 						}
@@ -659,7 +670,7 @@ namespace PmRemote
 					if(DisplayValue.Length>6)  // five spaces for a 5 number display
 					{
 						
-						while (ValueLabel.Width < TextRenderer.MeasureText(DisplayValue, new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width)
+						while (ValueLabel.Width < TextRenderer.MeasureText(DisplayValue, ValueLabel.Font).Width)
 						{
 							ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, (ValueLabel.Font.Size - 0.5f), ValueLabel.Font.Style);
 						}
@@ -708,7 +719,7 @@ namespace PmRemote
 					if(DisplayValue.Length>6)  // five spaces for a 5 number display
 					{
 						
-						while (ValueLabel.Width < TextRenderer.MeasureText(DisplayValue, new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width)
+						while (ValueLabel.Width < TextRenderer.MeasureText(DisplayValue, ValueLabel.Font).Width)
 						{
 							ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, (ValueLabel.Font.Size - 0.5f), ValueLabel.Font.Style);
 						}
@@ -832,8 +843,8 @@ namespace PmRemote
 					System.Runtime.InteropServices.Marshal.Copy(FontInBytes, 0, pFontStream, Tsize);
 					// pass font to private font collection
 					m_pfc.AddMemoryFont(pFontStream, Tsize);
-					//  free unmanaged memory
-					System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pFontStream);
+					// the unmanaged memory is freed when the form is disposed
+					m_pFontMemory = pFontStream;
 					// set up the "Custom" font 
 					SetCustomFont();
 				}
@@ -1185,11 +1196,11 @@ namespace PmRemote
 					ValueLabel.BackColor = Color.FromArgb(Int32.Parse(fileName));
 					fileName = file.ReadLine();
 					ValueLabel.ForeColor = Color.FromArgb(Int32.Parse(fileName));
-					// A short or unparsable file stops at the failing line; lines already applied
-					// stay applied.
-					file.Close();
 				}
+				// A short or unparsable file stops at the failing line; lines already applied
+				// stay applied.
 				catch{};
+				file.Close();
 			}
 			else
 			{
@@ -1527,8 +1538,12 @@ namespace PmRemote
 								chan1unitlabel.Text="°F";
 							}
 							// Channel 2:
-							St1 = St.Substring(St.IndexOf(" ") + 1).Trim();
-							Val1 = Double.Parse(St1);
+							try
+							{
+								St1 = St.Substring(St.IndexOf(" ") + 1).Trim();
+								Val1 = Double.Parse(St1);
+							}
+							catch{};
 							ch2valuelabel.Text = St1;
 
 
@@ -1644,14 +1659,14 @@ namespace PmRemote
 								// pt size.
 								if (St.Length > 6)
 								{
-									i = (ValueLabel.Width - TextRenderer.MeasureText(St, new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width);
+									i = (ValueLabel.Width - TextRenderer.MeasureText(St, ValueLabel.Font).Width);
 									if (i >= 0)
 									{
 										// this means we need to increase in chunks, testing shows 0.5 leaves a gap
 										while (i > 10)
 										{
 											ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size + 0.5f, ValueLabel.Font.Style);
-											i = (ValueLabel.Width - TextRenderer.MeasureText(St, new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width);
+											i = (ValueLabel.Width - TextRenderer.MeasureText(St, ValueLabel.Font).Width);
 										}
 									}
 									else
@@ -1659,7 +1674,7 @@ namespace PmRemote
 										ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size - 0.5f, ValueLabel.Font.Style);
 									}
 
-									while (ValueLabel.Width < TextRenderer.MeasureText(St, new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width)
+									while (ValueLabel.Width < TextRenderer.MeasureText(St, ValueLabel.Font).Width)
 									{
 										ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, (ValueLabel.Font.Size - 0.5f), ValueLabel.Font.Style);
 									}
@@ -1682,7 +1697,14 @@ namespace PmRemote
 				}
 				else
 				{
-					DisplayTimer.Enabled = false;
+					// No full reply in time: polling goes on, and the dots show the missed reading.
+					DisplayTimer.Enabled = true;
+					if(MainForm.DeviceType != MainForm.THPROBETYPE)
+					{
+						ValueLabel.Text = ".....";
+						DisplayValue = ".....";
+					}
+					InDisplay = false;
 					return;
 				}
 
@@ -1780,8 +1802,8 @@ namespace PmRemote
 		
 		/// <summary>
 		/// Waits up to 300 × 10 ms = 3 s for a running tick. Messages are pumped here so the tick's
-		/// own wait can advance. Only the USB handle and the Ethernet receiver are released here;
-		/// the serial port stays open.
+		/// own wait can advance. The USB handle, the Ethernet receiver and this window's serial
+		/// handler are released here; the serial port stays open.
 		/// </summary>
 		private void LiveForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
@@ -1810,6 +1832,10 @@ namespace PmRemote
 				RemoteReceiveData.DataReceive_Stop();
 				MainForm.SI_Close(m_USBHandle);
 			}
+			else if(MainForm.ConnectionMODE == MainForm.NormalSerialMode)
+			{
+				MainForm.SSport.DataReceived -= new SerialDataReceivedEventHandler(serialPort_DataReceived);
+			}
 			else if(MainForm.ConnectionMODE == MainForm.EthernetMode)
 			{
 				RemoteReceiveData.EthernetDataReceive_Stop();
@@ -1829,7 +1855,7 @@ namespace PmRemote
 			{
 				// Write settings to file.
 				Config1.WriteLine(EngUnits.Text);   
-				Config1.WriteLine(SerialNumberLabel);   
+				Config1.WriteLine(this.Text);   
 				Config1.WriteLine(ValueLabel.BackColor.ToArgb().ToString());   
 				Config1.WriteLine(ValueLabel.ForeColor.ToArgb().ToString());   
 

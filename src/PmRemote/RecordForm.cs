@@ -51,7 +51,16 @@ namespace PmRemote
         private uint m_USBHandle;
         public FileStream m_RecordingFS;
         public PrivateFontCollection m_pfc;
+        /// <summary>
+        /// The unmanaged copy of the embedded font, which m_pfc uses until it is disposed.
+        /// </summary>
+        private IntPtr m_FontData = IntPtr.Zero;
         public Recording_S m_RecordS;
+        /// <summary>
+        /// Held while m_RecordS is changed or written to m_RecordingFS, so that the microTimer's
+        /// thread and the Record toggle's stop path never do so at once.
+        /// </summary>
+        private readonly object m_RecordLock = new object();
 
         /// <summary>
         /// Text waiting to be written: RecordString holds whole lines and RecordIndex counts them,
@@ -228,11 +237,11 @@ namespace PmRemote
                 else if (MainForm.ConnectionMODE == MainForm.NormalSerialMode)
                 {
                     Ib = "";
-                    EventBox1.Text = "";
+                    MainForm.SetText(EventBox1, "");
 
                     ret = MainForm.SendCommand(RealTimeCmd, RealTimeCmd.Length);
                     MainForm.WaitRepliedMsgDone("OK");
-                    EventBox1.Text = MainForm.EventString;
+                    MainForm.SetText(EventBox1, MainForm.EventString);
                 }
                 
                 if (ret)
@@ -256,6 +265,7 @@ namespace PmRemote
                             // are written and this sample is skipped.
                             if (m == -1)
                             {
+                                lock (m_RecordLock)
                                 if (m_RecordS.RecordIndex > 0)
                                 {
                                     byte[] strBytes = this.encoding.GetBytes(m_RecordS.RecordString);
@@ -291,6 +301,7 @@ namespace PmRemote
                             m = DevString.IndexOf(" ");
                             if (m == -1)
                             {
+                                lock (m_RecordLock)
                                 if (m_RecordS.RecordIndex > 0)
                                 {
                                     byte[] strBytes = this.encoding.GetBytes(m_RecordS.RecordString);
@@ -370,22 +381,25 @@ namespace PmRemote
                         }
 
                         // Longer readings shrink the font in 0.5 pt steps until the measured text
-                        // fits the label width.
-                        if (DevString.Length > 6)
+                        // fits the label width. The label is the window's, so this runs on the
+                        // window's thread.
+                        this.Invoke((MethodInvoker)delegate
                         {
-                            while (ValueLabel.Width < TextRenderer.MeasureText(DevString, 
-                                new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width)
+                            if (DevString.Length > 6)
                             {
-                                ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size - 0.5f, ValueLabel.Font.Style);
+                                while (ValueLabel.Width < TextRenderer.MeasureText(DevString, ValueLabel.Font).Width)
+                                {
+                                    ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size - 0.5f, ValueLabel.Font.Style);
+                                }
                             }
-                        }
-                        else
-                        {
-                            // 26 pt is the size SetCustomFont applies, so a label at that size
-                            // keeps it for short readings.
-                            if (ValueLabel.Font.Size != 26.0f)
-                                ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 26.0f, ValueLabel.Font.Style);
-                        }
+                            else
+                            {
+                                // 26 pt is the size SetCustomFont applies, so a label at that size
+                                // keeps it for short readings.
+                                if (ValueLabel.Font.Size != 26.0f)
+                                    ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, 26.0f, ValueLabel.Font.Style);
+                            }
+                        });
 
                         MainForm.SetText(ValueLabel, DevString);
 
@@ -393,6 +407,7 @@ namespace PmRemote
 
                     
 
+                    lock (m_RecordLock)
                     {
                         // Each line is "MM/dd/yyyy HH:mm:ss,<value>" on a 24-hour clock. Only the
                         // first line after a new header gets ",<serial>" appended.
@@ -447,6 +462,7 @@ namespace PmRemote
 
             catch (Exception)
             {
+                lock (m_RecordLock)
                 if (m_RecordS.RecordIndex > 0)
                 {
                     Byte[] strBytes = this.encoding.GetBytes(m_RecordS.RecordString);
@@ -565,8 +581,7 @@ namespace PmRemote
 
                     if (DevString.Length > 6)
                     {
-                        while (ValueLabel.Width < TextRenderer.MeasureText(DevString,
-                            new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width)
+                        while (ValueLabel.Width < TextRenderer.MeasureText(DevString, ValueLabel.Font).Width)
                         {
                             ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size - 0.5f, ValueLabel.Font.Style);
                         }
@@ -657,10 +672,9 @@ namespace PmRemote
                         }
                         recordSW.Stop();
 
-                        // Timestamps start at the worker's start time and advance by the seconds
-                        // component (0 to 59) of each measured interval; e.g. a 1.0002 s wait adds
-                        // 1 s.
-                        dt = dt.AddSeconds(recordSW.Elapsed.Seconds);
+                        // Timestamps start at the worker's start time and advance by each measured
+                        // interval; e.g. a 1.0002 s wait adds 1.0002 s.
+                        dt = dt.Add(recordSW.Elapsed);
 
                         if (MainForm.ConnectionMODE == MainForm.USBExpressMode || MainForm.ConnectionMODE == MainForm.EthernetMode)
                         {
@@ -733,8 +747,7 @@ namespace PmRemote
 
                                 if (DevString.Length > 6)
                                 {
-                                    while (ValueLabel.Width < TextRenderer.MeasureText(DevString,
-                                        new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width)
+                                    while (ValueLabel.Width < TextRenderer.MeasureText(DevString, ValueLabel.Font).Width)
                                     {
                                         ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size - 0.5f, ValueLabel.Font.Style);
                                     }
@@ -827,12 +840,12 @@ namespace PmRemote
             {
                 // logFile must be open before the worker starts; it gets one status line here and
                 // is then closed.
-                this.logFile.WriteLine(DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss fffffff: complete successfully. " + e.Result.ToString()));
+                // A cancelled run, the worker's normal end, has no Result to read.
+                this.logFile.WriteLine(DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss fffffff") + ": complete successfully. " + (e.Cancelled ? "cancelled" : e.Result));
             }
             else
             {
-                this.logFile.WriteLine(DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss fffffff: error happens. " + e.Result.ToString() +
-                    ". message: " + e.Error.Message));
+                this.logFile.WriteLine(DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss fffffff") + ": error happens. message: " + e.Error.Message);
             }
 
             this.logFile.Close();
@@ -871,7 +884,8 @@ namespace PmRemote
                     System.Runtime.InteropServices.Marshal.Copy(fbuf, 0, fdata, fsize);
                     m_pfc.AddMemoryFont(fdata, fsize);
 
-                    System.Runtime.InteropServices.Marshal.FreeCoTaskMem(fdata);
+                    // Freed when the form is disposed, as the collection keeps using it.
+                    m_FontData = fdata;
 
                     SetCustomFont();
                 }
@@ -1225,7 +1239,8 @@ namespace PmRemote
             if (MainForm.ConnectionMODE == MainForm.USBExpressMode)
             {
                 RemoteReceiveData.DataReceive_Stop();
-                MainForm.SI_Close(m_USBHandle);
+                if (m_USBHandle != 0)
+                    MainForm.SI_Close(m_USBHandle);
             }
             else if (MainForm.ConnectionMODE == MainForm.NormalSerialMode)
             {
@@ -1386,8 +1401,7 @@ namespace PmRemote
 
                     if (s.Length > 6)
                     {
-                        while (ValueLabel.Width < TextRenderer.MeasureText(s,
-                            new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size, ValueLabel.Font.Style)).Width)
+                        while (ValueLabel.Width < TextRenderer.MeasureText(s, ValueLabel.Font).Width)
                         {
                             ValueLabel.Font = new Font(ValueLabel.Font.FontFamily, ValueLabel.Font.Size - 0.5f, ValueLabel.Font.Style);
                         }
@@ -1668,7 +1682,7 @@ namespace PmRemote
                         MainForm.m_SampleArray[7] = 1;
                         this.m_RecordingAsTrackItFS.Write(MainForm.m_SampleArray, 0, 8);
 
-                        this.m_SampleFileWritePoint += 7;
+                        this.m_SampleFileWritePoint += 8;
 
                         recordAsTrackIttimer.Enabled = true;
                         this.ShowRecordingLabeltimer.Enabled = true;
@@ -1690,6 +1704,7 @@ namespace PmRemote
                 this.recordAsTrackIttimer.Enabled = false;
                 
                 this.recordIndicationbtn.BackColor = Color.Green;
+                lock (m_RecordLock)
                 if (this.m_RecordingFS != null)
                 {
                     //if any data remains, save them first.
@@ -2016,6 +2031,13 @@ namespace PmRemote
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                // The font collection is done with the font's memory only once it is disposed.
+                m_pfc.Dispose();
+                System.Runtime.InteropServices.Marshal.FreeCoTaskMem(m_FontData);
+                m_FontData = IntPtr.Zero;
+            }
         }
 
         #region Windows Form Designer generated code

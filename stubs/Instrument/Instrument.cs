@@ -200,7 +200,7 @@ namespace Instrument
 		}
 
 		/// <summary>The answer lines to one command.</summary>
-		public string[] Answer(string command)
+		public virtual string[] Answer(string command)
 		{
 			lock (sync)
 			{

@@ -38,6 +38,10 @@ namespace PmRemote.Tests
 				bool blink = activity.Visible;
 				Assert.True(Ui.Pump(() => value.Text != first && value.Text != ""), "the reading stays " + first);
 				Assert.True(Ui.Pump(() => activity.Visible != blink), "the activity light does not blink");
+				// A poll that gets no reply shows the dots, and polling goes on.
+				bench.Device.Readings.Enqueue(new string[0]);
+				Assert.True(Ui.Pump(() => value.Text == "....."), "no dots for a poll without a reply");
+				Assert.True(Ui.Pump(() => value.Text != "....." && value.Text != ""), "polling stopped after a poll without a reply");
 				// A second click while the window is open opens no second one.
 				Ui.Click(bench.Main, "liveButton");
 				Assert.Same(live, MainForm.pmLf[0]);
@@ -176,6 +180,11 @@ namespace PmRemote.Tests
 				};
 				live.setupbtn.PerformClick();
 				Assert.True(Ui.Pump(() => live.chan1Almpanel.BackColor == Color.Green), "channel 1 lamp stays red");
+
+				// A second channel that is no number shows as it came, and polling goes on.
+				bench.Device.Readings.Enqueue(new[] { "OK", "21.0, --.-" });
+				Assert.True(Ui.Pump(() => live.ch2valuelabel.Text == "--.-"), "channel 2 shows " + live.ch2valuelabel.Text);
+				Assert.True(Ui.Pump(() => live.ch2valuelabel.Text != "--.-"), "polling stopped after channel 2 was no number");
 			}
 		}
 

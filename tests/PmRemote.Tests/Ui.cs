@@ -178,14 +178,14 @@ namespace PmRemote.Tests
 	/// </summary>
 	sealed class Bench : IDisposable
 	{
-		public readonly Instrument.Instrument Device;
+		public readonly ScriptedInstrument Device;
 		public readonly MainForm Main;
 		private readonly Process socat;
 
 		public Bench(int connection, string model, string serial = "SN1001", double? center = null)
 		{
 			int port = Ui.FreePort();
-			Device = new Instrument.Instrument(port, model, serial, center);
+			Device = new ScriptedInstrument(port, model, serial, center);
 			Device.Start();
 			string pty = null;
 			if (connection == MainForm.USBExpressMode)
@@ -223,6 +223,28 @@ namespace PmRemote.Tests
 				socat.Kill();
 				socat.WaitForExit();
 			}
+		}
+	}
+}
+
+namespace PmRemote.Tests
+{
+	/// <summary>The instrument stand-in, whose next reading replies a test can set.</summary>
+	sealed class ScriptedInstrument : Instrument.Instrument
+	{
+		/// <summary>Answers to the next reading commands, in turn, in place of the instrument's own.</summary>
+		public readonly System.Collections.Concurrent.ConcurrentQueue<string[]> Readings = new System.Collections.Concurrent.ConcurrentQueue<string[]>();
+
+		public ScriptedInstrument(int port, string model, string serial, double? center) : base(port, model, serial, center)
+		{
+		}
+
+		public override string[] Answer(string command)
+		{
+			string[] answer;
+			if (command.StartsWith("@D0") && Readings.TryDequeue(out answer))
+				return answer;
+			return base.Answer(command);
 		}
 	}
 }
