@@ -5,7 +5,7 @@ namespace GridCtrl
 	/// </summary>
 	public class Column : GridObject
 	{
-		public Column(Grid gr_id, uint defaultSize) : base(gr_id, defaultSize)
+		public Column(Grid grid, uint defaultSize) : base(grid, defaultSize)
 		{
 		}
 

@@ -7,13 +7,13 @@ namespace GridCtrl
 	/// </summary>
 	public class GridException : Exception
 	{
-		/// <summary>
-		/// Wraps a lower-level failure; inner is kept as InnerException.
-		/// </summary>
 		public GridException( string message ) : base( message )
 		{
 		}
 
+		/// <summary>
+		/// Wraps a lower-level failure; inner is kept as InnerException.
+		/// </summary>
 		public GridException( string message, Exception inner ) : base( message, inner )
 		{
 		}

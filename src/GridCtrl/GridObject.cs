@@ -51,9 +51,9 @@ namespace GridCtrl
 		/// Binds the object to its owning grid. defaultSize is cast unchecked, so values above
 		/// int.MaxValue become negative.
 		/// </summary>
-		public GridObject(Grid gr_id,uint defaultSize)
+		public GridObject(Grid grid,uint defaultSize)
 		{
-			grid = gr_id;
+			this.grid = grid;
 			size = (int)defaultSize;
 		}
 

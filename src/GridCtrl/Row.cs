@@ -5,7 +5,7 @@ namespace GridCtrl
 	/// </summary>
 	public class Row : GridObject
 	{
-		public Row(Grid gr_id, uint defaultSize) : base(gr_id, defaultSize)
+		public Row(Grid grid, uint defaultSize) : base(grid, defaultSize)
 		{
 		}
 
