@@ -99,12 +99,12 @@ namespace PmRemote
 
 			m_InDegC = true;
 			m_Chan1AlarmSetup = new PmData.S_ALARM();
-			m_Chan1AlarmSetup.alarmType =(short) PmData.ALARM_NONE;
+			m_Chan1AlarmSetup.alarmType = PmData.ALARM_NONE;
 			m_Chan1AlarmSetup.setpoint =0.0;
 			m_Chan1AlarmSetup.resetpoint =0.0;
 
 			m_Chan2AlarmSetup = new PmData.S_ALARM();
-			m_Chan2AlarmSetup.alarmType =(short) PmData.ALARM_NONE;
+			m_Chan2AlarmSetup.alarmType = PmData.ALARM_NONE;
 			m_Chan2AlarmSetup.setpoint=0.0;
 			m_Chan2AlarmSetup.resetpoint=0.0;
 			
@@ -851,15 +851,13 @@ namespace PmRemote
 			}
 			catch{}
 			// open the device connection . assign the porper connection type
-			string Buffer1 = System.String.Empty;   
 			bool ConnectionOK = false;
 			int Status = 0;
 			string St;
 			bool RetVal;
 			String ch;
 			
-			Buffer1 = this.Tag.ToString();
-			k = Int32.Parse(Buffer1);
+			k = Int32.Parse(this.Tag.ToString());
 			
 			if(MainForm.ConnectionMODE == MainForm.USBExpressMode)
 			{
@@ -873,17 +871,17 @@ namespace PmRemote
 
 					// The entry is removed and reinserted at the same index so the list holds the
 					// device with its new handle.
-					USBDevice = (MainForm.S_Device) MainForm.USB_PlugInDevices[(int)k];
+					USBDevice = (MainForm.S_Device) MainForm.USB_PlugInDevices[k];
 					USBDevice.Handle = m_USBHandle;
-					MainForm.USB_PlugInDevices.RemoveAt((int)k);
-					MainForm.USB_PlugInDevices.Insert((int)k, USBDevice);
+					MainForm.USB_PlugInDevices.RemoveAt(k);
+					MainForm.USB_PlugInDevices.Insert(k, USBDevice);
 					// COM Port open
 
 
-					Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+					Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 					MainForm.SI_FlushBuffers(m_USBHandle, 1, 1);
 
-					RemoteReceiveData.RemoteReceiveInit((int)k, m_USBHandle, EventBox1);
+					RemoteReceiveData.RemoteReceiveInit(k, m_USBHandle, EventBox1);
 					// Tries 115200, 57600, 38400, 19200, 9600 and 4800 baud in turn. At the first
 					// rate where "@BD" is answered with OK, the device is told "@BD 1", the link
 					// moves to 115200, and the reply is checked again at the new rate.
@@ -893,31 +891,31 @@ namespace PmRemote
 						{
 							case 0:
 								MainForm.BaudRate = 115200;
-								Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+								Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 								break;
 							case 1:
 								MainForm.BaudRate = 57600;
-								Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+								Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 								break;
 							case 2:
 								MainForm.BaudRate = 38400;
-								Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+								Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 								break;
 							case 3:
 								MainForm.BaudRate = 19200;
-								Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+								Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 								break;
 							case 4:
 								MainForm.BaudRate = 9600;
-								Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+								Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 								break;
 							case 5:
 								MainForm.BaudRate = 4800;
-								Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+								Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 								break;
 							case 6:
 								MainForm.BaudRate = 2400;
-								Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+								Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 								break;
 						}
 
@@ -928,7 +926,7 @@ namespace PmRemote
 							{
 								SendCommand( "@BD 1\r\n", 6); //115200
 								MainForm.BaudRate = 115200;
-								Status = (int) MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
+								Status = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
 							
 								RetVal = SendCommand( "@BD\r\n", 6);
 								if(RetVal == true)
@@ -1111,7 +1109,7 @@ namespace PmRemote
 				{
 					if(St.Contains("-"))
 					{
-						Ix = (int)St.IndexOf('-');
+						Ix = St.IndexOf('-');
 						if(Ix != -1)
 						{
 							if(St[Ix+1] == '1')
@@ -1502,7 +1500,6 @@ namespace PmRemote
 				}
 				if(RetVal == true)
 				{
-					RetVal = true;
 					if(MainForm.DeviceType == MainForm.THPROBETYPE)
 					{
 						// Deciding for AIOT devices which data has alarms
@@ -1512,7 +1509,7 @@ namespace PmRemote
 						// "45.2" for channel 2.
 						if(St.Contains("K"))
 						{
-							i=(int)St.IndexOf('K');
+							i=St.IndexOf('K');
 							St = St.Substring(i + 1).Trim();
 							// Channel 1:
 							St1 = "";
@@ -1566,7 +1563,7 @@ namespace PmRemote
 						St = Ib.Substring(4).Trim();
 						if(St.Contains("K"))
 						{
-							i=(int)St.IndexOf('K');
+							i=St.IndexOf('K');
 							St = St.Substring(i + 1).Trim();
 						}
 
@@ -1601,7 +1598,7 @@ namespace PmRemote
 						// Bug fix: decided do remove SelftTest message
 						if(St.Contains(","))
 						{
-							i=(int)St.IndexOf(',');
+							i=St.IndexOf(',');
 							St = St.Substring(0,i);
 						}
 

@@ -21,15 +21,15 @@ namespace PmRemote
         private static Thread m_RemoteEthernetReceiveThread = null;
         private static bool m_TCPTerminate;
 
-        public static void RemoteReceiveInit(int Index, UInt32 H_andle, Object sender)
+        public static void RemoteReceiveInit(int Index, UInt32 Handle, Object sender)
         {
             GUsbIndex = Index;
-            Gm_USBHandle = H_andle;
+            Gm_USBHandle = Handle;
             GMySender = sender;
 
             m_RemoteReceiveThread = new Thread(DataReceive_Start);
             m_RemoteReceiveThread.Start();
-        } //end RemoteReceiveInit(UInt32 H_andle)
+        } //end RemoteReceiveInit(UInt32 Handle)
 
         // ******************************************************************************
         private static void DataReceive_Start()
