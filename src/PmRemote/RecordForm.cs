@@ -172,7 +172,7 @@ namespace PmRemote
         private MicroTimer microTimer;
         private bool firstSample;
         private TimeSpan recordInterval;
-        private DateTime nextRerecordTick;
+        private DateTime nextRecordTick;
         private DateTime recordStartTime;
 
 
@@ -208,7 +208,7 @@ namespace PmRemote
                 if (firstSample)
                 {
                     recordInterval = new TimeSpan(0, 0, RecordRate);
-                    nextRerecordTick = DateTime.Now + recordInterval;
+                    nextRecordTick = DateTime.Now + recordInterval;
 
                     recordStartTime = DateTime.Now;
 
@@ -217,14 +217,14 @@ namespace PmRemote
 
                 // The microTimer only triggers this handler. This wait sets the real cadence by
                 // blocking until the next scheduled tick.
-                while (DateTime.Now < nextRerecordTick)
+                while (DateTime.Now < nextRecordTick)
                 {
                     System.Threading.Thread.Sleep(1);
                 }
 
                 // Advancing from the previous target rather than from Now keeps the schedule
                 // fixed, so a late sample does not push later samples back.
-                nextRerecordTick += recordInterval;
+                nextRecordTick += recordInterval;
                 
                 Boolean ret = false;
                 
@@ -663,12 +663,12 @@ namespace PmRemote
                         }
 
                         recordSW.Restart();
-                        double time_span = (double)recordSW.ElapsedTicks / (double)(Stopwatch.Frequency);
+                        double time_span = (double)recordSW.ElapsedTicks / Stopwatch.Frequency;
                         // Cancellation is checked only between intervals, so CancelAsync takes
                         // effect up to RecordRate seconds later.
                         while (time_span < RecordRate)
                         {
-                            time_span = (double)recordSW.ElapsedTicks / (double)(Stopwatch.Frequency);
+                            time_span = (double)recordSW.ElapsedTicks / Stopwatch.Frequency;
                         }
                         recordSW.Stop();
 
@@ -856,7 +856,7 @@ namespace PmRemote
             // Connects to the instrument for the current ConnectionMODE, reads its serial number,
             // detects the device type and shows the one- or two-channel panel. Tag holds the
             // device index used for USB_PlugInDevices and MainForm.pmRecordF.
-            int i, index_;
+            int i, index;
             Boolean flag = false;
             Int32 res = 0;
             String s;
@@ -895,27 +895,27 @@ namespace PmRemote
             }
 
             s = this.Tag.ToString();
-            index_ = Int32.Parse(s);
+            index = Int32.Parse(s);
             if (MainForm.ConnectionMODE == MainForm.USBExpressMode)
             {
                 MainForm.S_Device sDevice = new MainForm.S_Device();
 
                 // res 0 is success and 255 is handled below as not found or in use. Any other code
                 // skips both branches, and setup continues without a handle.
-                res = MainForm.SI_Open(index_, out m_USBHandle);
+                res = MainForm.SI_Open(index, out m_USBHandle);
                 if (res == 0)
                 {
                     // The entry is removed and reinserted so the list holds the element carrying
                     // the new handle.
-                    sDevice = (MainForm.S_Device)MainForm.USB_PlugInDevices[index_];
+                    sDevice = (MainForm.S_Device)MainForm.USB_PlugInDevices[index];
                     sDevice.Handle = m_USBHandle;
-                    MainForm.USB_PlugInDevices.RemoveAt(index_);
-                    MainForm.USB_PlugInDevices.Insert(index_, sDevice);
+                    MainForm.USB_PlugInDevices.RemoveAt(index);
+                    MainForm.USB_PlugInDevices.Insert(index, sDevice);
                     res = MainForm.SI_SetBaudRate(m_USBHandle, MainForm.BaudRate);
                     MainForm.SI_FlushBuffers(m_USBHandle, 1, 1);
 
                     //Start one thread to process receive data and put it into "Rb.data" string.
-                    RemoteReceiveData.RemoteReceiveInit(index_, m_USBHandle, EventBox1);
+                    RemoteReceiveData.RemoteReceiveInit(index, m_USBHandle, EventBox1);
 
                     // Tries host baud rates from 115200 down to 4800. At the first rate where
                     // "@BD" gets an OK, the device is sent "@BD 1" and the host moves to 115200.
@@ -1131,16 +1131,16 @@ namespace PmRemote
                     // keeps the previous DeviceType but still shows the one-channel panel.
                     if (s.Contains("-"))
                     {
-                        index_ = s.IndexOf('-');
-                        if (index_ != -1)
+                        index = s.IndexOf('-');
+                        if (index != -1)
                         {
-                            if (s[index_ + 1] == '1')
+                            if (s[index + 1] == '1')
                             {
                                 MainForm.IsACT3 = false;
                                 MainForm.DeviceType = MainForm.ACT1TYPE;
                                 MainForm.DeviceName = MainForm.ACT1STRING;
                             }
-                            if (s[index_ + 1] == '3')
+                            if (s[index + 1] == '3')
                             {
                                 MainForm.IsACT3 = true;
                                 MainForm.DeviceType = MainForm.ACT3TYPE;
@@ -1279,30 +1279,30 @@ namespace PmRemote
             {
                 if (fontFamily.IsStyleAvailable(FontStyle.Regular))
                 {
-                    Font font_ = new Font(fontFamily, (float)(26.0), FontStyle.Regular);
+                    Font font = new Font(fontFamily, 26.0f, FontStyle.Regular);
 
-                    this.ValueLabel.Font = font_;
-                    this.ch1valuelabel.Font = font_;
-                    this.ch2valuelabel.Font = font_;
+                    this.ValueLabel.Font = font;
+                    this.ch1valuelabel.Font = font;
+                    this.ch2valuelabel.Font = font;
 
                     return;
                 }
                 else if (fontFamily.IsStyleAvailable(FontStyle.Bold))
                 {
-                    Font font_ = new Font(fontFamily, (float)(26.0), FontStyle.Bold);
+                    Font font = new Font(fontFamily, 26.0f, FontStyle.Bold);
 
-                    this.ValueLabel.Font = font_;
-                    this.ch1valuelabel.Font = font_;
-                    this.ch2valuelabel.Font = font_;
+                    this.ValueLabel.Font = font;
+                    this.ch1valuelabel.Font = font;
+                    this.ch2valuelabel.Font = font;
                     return;
                 }
                 else if (fontFamily.IsStyleAvailable(FontStyle.Italic))
                 {
-                    Font font_ = new Font(fontFamily, (float)(26.0), FontStyle.Italic);
+                    Font font = new Font(fontFamily, 26.0f, FontStyle.Italic);
 
-                    this.ValueLabel.Font = font_;
-                    this.ch1valuelabel.Font = font_;
-                    this.ch2valuelabel.Font = font_;
+                    this.ValueLabel.Font = font;
+                    this.ch1valuelabel.Font = font;
+                    this.ch2valuelabel.Font = font;
                     return;
                 }
             }
@@ -1635,7 +1635,7 @@ namespace PmRemote
                 }
                 else
                 {
-                    Int64 Ticks_From_1970;
+                    Int64 Seconds_Now;
 
                     try
                     {
@@ -1643,27 +1643,26 @@ namespace PmRemote
                             System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
                         // FileShare - Open the file as ReadWrite
 
-                        Ticks_From_1970 = DateTime.Now.Ticks / 10000000;
+                        Seconds_Now = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                         // This gives seconds since DTTime in local time. Both tick counts are
                         // divided by 10,000,000 ticks per second before subtracting. The
                         // difference is stored as four bytes in machine order (little-endian on
                         // Windows) at header offsets 41 to 44.
-                        Int64 xxx = this.DTTime.Ticks;
-                        xxx = xxx / 10000000;
-                        uint T_Ticks = (uint)(Ticks_From_1970 - xxx);
-                        byte[] ticks_bytes = BitConverter.GetBytes(T_Ticks);
+                        Int64 Seconds_1970 = this.DTTime.Ticks / TimeSpan.TicksPerSecond;
+                        uint Seconds_From_1970 = (uint)(Seconds_Now - Seconds_1970);
+                        byte[] seconds_bytes = BitConverter.GetBytes(Seconds_From_1970);
 
-                        MainForm.TRACKITCONFIG[41] = ticks_bytes[0];
-                        MainForm.TRACKITCONFIG[42] = ticks_bytes[1];
-                        MainForm.TRACKITCONFIG[43] = ticks_bytes[2];
-                        MainForm.TRACKITCONFIG[44] = ticks_bytes[3];
+                        MainForm.TRACKITCONFIG[41] = seconds_bytes[0];
+                        MainForm.TRACKITCONFIG[42] = seconds_bytes[1];
+                        MainForm.TRACKITCONFIG[43] = seconds_bytes[2];
+                        MainForm.TRACKITCONFIG[44] = seconds_bytes[3];
 
                         //InstRate
-                        byte[] zzBytes = MainForm.decToHex((double)((recordAsTrackIttimer.Interval / 1000.0) / 2.0), false);
+                        byte[] rateBytes = MainForm.decToHex((recordAsTrackIttimer.Interval / 1000.0) / 2.0, false);
                         // Bytes 49 and 50 take the decToHex result for half the sample interval in
                         // seconds, in swapped order; e.g. a 1000 ms interval passes 0.5.
-                        MainForm.TRACKITCONFIG[49] = zzBytes[1];
-                        MainForm.TRACKITCONFIG[50] = zzBytes[0];
+                        MainForm.TRACKITCONFIG[49] = rateBytes[1];
+                        MainForm.TRACKITCONFIG[50] = rateBytes[0];
 
                         //Write the Track It Header...
                         this.m_RecordingAsTrackItFS.Write(MainForm.TRACKITCONFIG, 0, MainForm.TRACKITCONFIGLENGTH);
@@ -1848,7 +1847,7 @@ namespace PmRemote
             // handling). The result is true only if Ib reached MinLen, e.g. 14 for RealTimeCmd (7
             // characters plus 7).
             int T;
-            int pretmp;
+            int OldLen;
             T = 25;
             // Clearing first means that afterwards Ib holds only text received after this call
             // began.
@@ -1858,14 +1857,14 @@ namespace PmRemote
                 return false;
             }
 
-            pretmp = Ib.Length;
+            OldLen = Ib.Length;
             while (true)
             {
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(10);
-                if (Ib.Length != pretmp)
+                if (Ib.Length != OldLen)
                 {
-                    pretmp = Ib.Length;
+                    OldLen = Ib.Length;
                     T = 25;
                 }
                 else
