@@ -23,7 +23,7 @@ namespace PmRemote
 		public System.Windows.Forms.RadioButton chan1AlmOffbtn;
 		public System.Windows.Forms.RadioButton chan1AlmHighbtn;
 		private System.Windows.Forms.GroupBox chan2groupBox;
-		private System.Windows.Forms.Panel chan1Almpanel;
+		private System.Windows.Forms.Panel chan2Alarmpanel;
 		public System.Windows.Forms.RadioButton chan2AlmOffbtn;
 		public System.Windows.Forms.RadioButton chan2Almhighbtn;
 		public System.Windows.Forms.RadioButton chan2AlmLowbtn;
@@ -49,11 +49,11 @@ namespace PmRemote
 			InitializeComponent();
 			m_InDegC = this.degCbtn.Checked;
 			m_DisplayChan1AlarmSetup = new PmData.S_ALARM();
-			m_DisplayChan1AlarmSetup.alarmType = 0;
+			m_DisplayChan1AlarmSetup.alarmType = PmData.ALARM_NONE;
 			m_DisplayChan1AlarmSetup.setpoint = 0;
 			m_DisplayChan1AlarmSetup.resetpoint = 0;
 			m_DisplayChan2AlarmSetup = new PmData.S_ALARM();
-			m_DisplayChan2AlarmSetup.alarmType = 0;
+			m_DisplayChan2AlarmSetup.alarmType = PmData.ALARM_NONE;
 			m_DisplayChan2AlarmSetup.setpoint = 0;
 			m_DisplayChan2AlarmSetup.resetpoint = 0;
 		}
@@ -67,7 +67,7 @@ namespace PmRemote
 
 			this.chan1AlmSetpttextBox.Text = m_DisplayChan1AlarmSetup.setpoint.ToString("F1");
 			this.chan1AlmResettextBox.Text = m_DisplayChan1AlarmSetup.resetpoint.ToString("F1");
-			if (m_DisplayChan1AlarmSetup.alarmType == 0)
+			if (m_DisplayChan1AlarmSetup.alarmType == PmData.ALARM_NONE)
 				chan1AlmOffbtn.Checked = true;
 			else if (m_DisplayChan1AlarmSetup.alarmType == 1) 
 				chan1AlmLowBtn.Checked = true;
@@ -76,7 +76,7 @@ namespace PmRemote
 
 			this.chan2AlmSetpttextBox.Text = m_DisplayChan2AlarmSetup.setpoint.ToString("F1");
 			this.chan2AlmResettextBox.Text = m_DisplayChan2AlarmSetup.resetpoint.ToString("F1");
-			if (m_DisplayChan2AlarmSetup.alarmType == 0)
+			if (m_DisplayChan2AlarmSetup.alarmType == PmData.ALARM_NONE)
 				chan2AlmOffbtn.Checked = true;
 			else if (m_DisplayChan2AlarmSetup.alarmType == 1) 
 				chan2AlmLowbtn.Checked = true;
@@ -143,8 +143,8 @@ namespace PmRemote
 					}
 					return;
 				}
-				// Character 8 is backspace, which stays allowed so text can be deleted.
-				if (!Char.IsNumber(e.KeyChar) && e.KeyChar != 8)
+				// Backspace stays allowed so text can be deleted.
+				if (!Char.IsNumber(e.KeyChar) && e.KeyChar != (char)Keys.Back)
 				{
 					e.Handled = true;
 				}
@@ -162,7 +162,7 @@ namespace PmRemote
 			this.m_DisplayChan1AlarmSetup.setpoint = double.Parse(chan1AlmSetpttextBox.Text.Trim());
 			this.m_DisplayChan1AlarmSetup.resetpoint = double.Parse(chan1AlmResettextBox.Text.Trim());
 			if (chan1AlmOffbtn.Checked)
-				this.m_DisplayChan1AlarmSetup.alarmType = 0;
+				this.m_DisplayChan1AlarmSetup.alarmType = PmData.ALARM_NONE;
 			else if (chan1AlmLowBtn.Checked)
 				this.m_DisplayChan1AlarmSetup.alarmType = 1;
 			else 
@@ -172,7 +172,7 @@ namespace PmRemote
 			this.m_DisplayChan2AlarmSetup.setpoint = double.Parse(chan2AlmSetpttextBox.Text.Trim());
 			this.m_DisplayChan2AlarmSetup.resetpoint = double.Parse(chan2AlmResettextBox.Text.Trim());
 			if (chan2AlmOffbtn.Checked)
-				this.m_DisplayChan2AlarmSetup.alarmType = 0;
+				this.m_DisplayChan2AlarmSetup.alarmType = PmData.ALARM_NONE;
 			else if (chan2AlmLowbtn.Checked)
 				this.m_DisplayChan2AlarmSetup.alarmType = 1;
 			else 
@@ -287,7 +287,7 @@ namespace PmRemote
 			this.degFbtn = new System.Windows.Forms.RadioButton();
 			this.degCbtn = new System.Windows.Forms.RadioButton();
 			this.chan2groupBox = new System.Windows.Forms.GroupBox();
-			this.chan1Almpanel = new System.Windows.Forms.Panel();
+			this.chan2Alarmpanel = new System.Windows.Forms.Panel();
 			this.chan2AlmOffbtn = new System.Windows.Forms.RadioButton();
 			this.chan2Almhighbtn = new System.Windows.Forms.RadioButton();
 			this.chan2AlmLowbtn = new System.Windows.Forms.RadioButton();
@@ -302,7 +302,7 @@ namespace PmRemote
 			this.chan1Alarmpanel.SuspendLayout();
 			this.degChoicepanel.SuspendLayout();
 			this.chan2groupBox.SuspendLayout();
-			this.chan1Almpanel.SuspendLayout();
+			this.chan2Alarmpanel.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// chan1groupBox
@@ -443,7 +443,7 @@ namespace PmRemote
 			// 
 			// chan2groupBox
 			// 
-			this.chan2groupBox.Controls.Add(this.chan1Almpanel);
+			this.chan2groupBox.Controls.Add(this.chan2Alarmpanel);
 			this.chan2groupBox.Location = new System.Drawing.Point(3, 131);
 			this.chan2groupBox.Name = "chan2groupBox";
 			this.chan2groupBox.Size = new System.Drawing.Size(265, 90);
@@ -451,21 +451,21 @@ namespace PmRemote
 			this.chan2groupBox.TabStop = false;
 			this.chan2groupBox.Text = "Chan 2";
 			// 
-			// chan1Almpanel
+			// chan2Alarmpanel
 			// 
-			this.chan1Almpanel.BackColor = System.Drawing.Color.Khaki;
-			this.chan1Almpanel.Controls.Add(this.chan2AlmOffbtn);
-			this.chan1Almpanel.Controls.Add(this.chan2Almhighbtn);
-			this.chan1Almpanel.Controls.Add(this.chan2AlmLowbtn);
-			this.chan1Almpanel.Controls.Add(this.chan2AlmResettextBox);
-			this.chan1Almpanel.Controls.Add(this.chan2AlmResetlabel);
-			this.chan1Almpanel.Controls.Add(this.chan2AlmSetpttextBox);
-			this.chan1Almpanel.Controls.Add(this.chan2AlmSetptlabel);
-			this.chan1Almpanel.Controls.Add(this.chan2Almlabel);
-			this.chan1Almpanel.Location = new System.Drawing.Point(9, 19);
-			this.chan1Almpanel.Name = "chan1Almpanel";
-			this.chan1Almpanel.Size = new System.Drawing.Size(250, 63);
-			this.chan1Almpanel.TabIndex = 1;
+			this.chan2Alarmpanel.BackColor = System.Drawing.Color.Khaki;
+			this.chan2Alarmpanel.Controls.Add(this.chan2AlmOffbtn);
+			this.chan2Alarmpanel.Controls.Add(this.chan2Almhighbtn);
+			this.chan2Alarmpanel.Controls.Add(this.chan2AlmLowbtn);
+			this.chan2Alarmpanel.Controls.Add(this.chan2AlmResettextBox);
+			this.chan2Alarmpanel.Controls.Add(this.chan2AlmResetlabel);
+			this.chan2Alarmpanel.Controls.Add(this.chan2AlmSetpttextBox);
+			this.chan2Alarmpanel.Controls.Add(this.chan2AlmSetptlabel);
+			this.chan2Alarmpanel.Controls.Add(this.chan2Almlabel);
+			this.chan2Alarmpanel.Location = new System.Drawing.Point(9, 19);
+			this.chan2Alarmpanel.Name = "chan2Alarmpanel";
+			this.chan2Alarmpanel.Size = new System.Drawing.Size(250, 63);
+			this.chan2Alarmpanel.TabIndex = 1;
 			// 
 			// chan2AlmOffbtn
 			// 
@@ -587,8 +587,8 @@ namespace PmRemote
 			this.degChoicepanel.ResumeLayout(false);
 			this.degChoicepanel.PerformLayout();
 			this.chan2groupBox.ResumeLayout(false);
-			this.chan1Almpanel.ResumeLayout(false);
-			this.chan1Almpanel.PerformLayout();
+			this.chan2Alarmpanel.ResumeLayout(false);
+			this.chan2Alarmpanel.PerformLayout();
 			this.ResumeLayout(false);
 
 		}
